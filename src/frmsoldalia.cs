@@ -173,6 +173,10 @@ namespace SEC
 
         private void frmsoldalia_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (this.isClosing)
+            {
+                return;
+            }
             this.isClosing = true;
             // Application.Exit ends the whole application, not just this form.
             Application.Exit();

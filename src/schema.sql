@@ -1,0 +1,9 @@
+CREATE TABLE Sys_Table (T_ID INTEGER PRIMARY KEY, T_Name TEXT NOT NULL);
+CREATE TABLE Sys_Field (F_ID INTEGER PRIMARY KEY, F_TID INTEGER NOT NULL, F_Name TEXT NOT NULL, F_Type INTEGER NOT NULL);
+CREATE TABLE Sys_Error (E_ID INTEGER PRIMARY KEY AUTOINCREMENT, E_Time TEXT, E_Path TEXT, E_Md5 TEXT, E_Content TEXT);
+INSERT INTO Sys_Table (T_ID, T_Name) VALUES (1, 'Sys_Error');
+INSERT INTO Sys_Field (F_ID, F_TID, F_Name, F_Type) VALUES (1, 1, 'E_ID', 0);
+INSERT INTO Sys_Field (F_ID, F_TID, F_Name, F_Type) VALUES (2, 1, 'E_Time', 2);
+INSERT INTO Sys_Field (F_ID, F_TID, F_Name, F_Type) VALUES (3, 1, 'E_Path', 1);
+INSERT INTO Sys_Field (F_ID, F_TID, F_Name, F_Type) VALUES (4, 1, 'E_Md5', 1);
+INSERT INTO Sys_Field (F_ID, F_TID, F_Name, F_Type) VALUES (5, 1, 'E_Content', 1);
