@@ -49,11 +49,13 @@ namespace SEC
         /// 执行不返回结果的SQL语句
         /// </summary>
         /// <param name="s_sql">SQL语句</param>
+        /// <param name="sqlParams">SQL语句中的参数</param>
         /// <returns>影响的行数</returns>
-        public int ExecuteSQL(string s_sql)
+        public int ExecuteSQL(string s_sql, params SQLiteParameter[] sqlParams)
         {
             using (SQLiteCommand cmd = new SQLiteCommand(s_sql, conn))
             {
+                cmd.Parameters.AddRange(sqlParams);
                 return cmd.ExecuteNonQuery();
             }
         }

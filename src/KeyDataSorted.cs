@@ -20,9 +20,13 @@ namespace SEC
                     {
                         ret = 1;
                     }
-                    else
+                    else if (x.d_time.Ticks - y.d_time.Ticks < 0)
                     {
                         ret = -1;
+                    }
+                    else
+                    {
+                        ret = 0;
                     }
                 }
                 else

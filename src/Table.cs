@@ -272,7 +272,7 @@ namespace SEC
                 s_fieldName = s_fieldName.ToLower();
                 if (dir_fieldValue.ContainsKey(s_fieldName))
                 {
-                    dir_fieldValue[s_fieldName].Value = value.ToString();
+                    dir_fieldValue[s_fieldName].Value = value ?? "";
                     if (!dir_temp.ContainsKey(s_fieldName))
                     {
                         dir_temp.Add(s_fieldName, "1");
@@ -443,6 +443,11 @@ namespace SEC
                             break;
                     }
                 }
+            }
+            if (updateValue.Length == 0)
+            {
+                _Sql = "";
+                return;
             }
             if (updateValue.Length > 2)
             {

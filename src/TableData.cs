@@ -23,6 +23,7 @@ namespace SEC
         public void Initialize()
         {
             dirTableField.Clear();
+            dir_TableInt.Clear();
             SQLiteDataReader sdr = DataSet.GetInstance().GetDataReader("SELECT T_Name,F_Name,F_Type,F_ID,T_ID FROM Sys_Table, Sys_Field where t_id=f_tid  ");
             while (sdr.Read())
             {
@@ -81,7 +82,7 @@ namespace SEC
             return tda;
         }
         /// <summary>
-        /// 根据表名取回该表信息的引用
+        /// 根据表名取回该表信息的副本，字段值为空
         /// </summary>
         /// <param name="s_tableName">表名</param>
         /// <returns></returns>
@@ -95,8 +96,11 @@ namespace SEC
                     Dictionary<string, FieldValue> dir = new Dictionary<string, FieldValue>();
                     foreach (KeyValuePair<string, FieldValue> item in dirTableField[s_tableName])
                     {
-                        item.Value.Value = "";
-                        dir.Add(item.Key, item.Value);
+                        FieldValue fv = new FieldValue();
+                        fv.Type = item.Value.Type;
+                        fv.Value = "";
+                        fv.Name = item.Value.Name;
+                        dir.Add(item.Key, fv);
                     }
                     return dir;
                 }

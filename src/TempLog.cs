@@ -4,6 +4,7 @@ using System.Text;
 using System.Web;
 using System.Timers;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.Runtime.CompilerServices;
 
 namespace SEC
@@ -100,7 +101,7 @@ namespace SEC
                 sPath = System.Web.HttpContext.Current.Request.Url.AbsolutePath ;
             }
             sMd5 = Function.GetMd5( sPath + "|" + logMessage ) ;
-            DataSet.GetInstance().ExecuteSQL(" delete from Sys_Error where E_md5=0x" + sMd5 + " ");
+            DataSet.GetInstance().ExecuteSQL(" delete from Sys_Error where E_md5=@md5 ", new SQLiteParameter("@md5", sMd5));
 
             Table erTable = new Table("Sys_Error");
             erTable["E_Time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -135,8 +136,8 @@ namespace SEC
                     TempLog oTempLog = new TempLog(logName);
                     oLoggerDictionary.Add(logName, oTempLog);
                 }
+                return oLoggerDictionary[logName];
             }
-            return oLoggerDictionary[logName];
         }
 
 
@@ -146,9 +147,14 @@ namespace SEC
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void RemoveLogger(string logName)
         {
-            if ( oLoggerDictionary.ContainsKey(logName) == true)
+            lock (oLoggerDictionary)
             {
-                oLoggerDictionary.Remove( logName ) ;
+                if ( oLoggerDictionary.ContainsKey(logName) == true)
+                {
+                    oLoggerDictionary[logName].oTimer.Dispose();
+                    oLoggerDictionary[logName]._FlushLogText();
+                    oLoggerDictionary.Remove( logName ) ;
+                }
             }
         }
         #endregion

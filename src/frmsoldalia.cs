@@ -56,7 +56,7 @@ namespace SEC
 
         private void button1_Click(object sender, EventArgs e)
         {
-            while (true)
+            while (!this.isClosing)
             {
                 Application.DoEvents();
                 Thread.Sleep(0x3e8);
@@ -84,6 +84,7 @@ namespace SEC
             // the result.
             process.WaitForExit();
             string str2 = process.StandardOutput.ReadToEnd();
+            process.Dispose();
             // The host switches on the parity of queryCount: the first call (count 1) uses www1,
             // the second uses www, and so on. rn=30 requests 30 results, so a site ranked below
             // them gives -1.

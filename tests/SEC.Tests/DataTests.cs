@@ -39,6 +39,7 @@ namespace SEC.Tests
             Table read = new Table("T_Shop", s_id);
             Assert.True(read.IsExist());
             Assert.Equal("shoes", read["s_name"]);
+            new Table("T_Shop", s_id).Update();
             read["S_Count"] = "5";
             read.Update();
             Assert.Equal("5", new Table("T_Shop", s_id)["S_Count"]);
@@ -104,6 +105,10 @@ namespace SEC.Tests
             Exception e = Assert.Throws<Exception>(() => new Table("T_None"));
             Assert.Contains("t_none", e.Message);
             Assert.Throws<Exception>(() => new Table(999));
+            Dictionary<string, FieldValue> dir_first = TableData.GetInstance()["T_Shop"];
+            dir_first["s_name"].Value = "shoes";
+            Assert.Empty(TableData.GetInstance()["T_Shop"]["s_name"].Value);
+            Assert.Equal("shoes", dir_first["s_name"].Value);
         }
 
         [Fact]
@@ -113,8 +118,11 @@ namespace SEC.Tests
             TempLog.GetLogger("test").WriteLog(s_message);
 
             Table error = new Table("Sys_Error");
-            error.MaxId();
+            string s_first = error.MaxId();
             Assert.Equal(s_message, error["E_Content"]);
+            TempLog.GetLogger("test").WriteLog(s_message);
+            Assert.NotEqual(s_first, error.MaxId());
+            Assert.False(new Table("Sys_Error", s_first).IsExist());
             string s_log = Function.BaseDirectory() + "debug.txt";
             for (int i = 0; i < 50 && !(File.Exists(s_log) && File.ReadAllText(s_log).Contains(s_message)); i++)
             {

@@ -19,7 +19,13 @@ namespace SEC.Tests
             Assert.Equal("button1", frm.Controls["button1"].Text);
             Assert.Equal("查询关键词", frm.Controls["button2"].Text);
             Assert.Equal("button3", frm.Controls["button3"].Text);
-            frm.Close();
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 200;
+                timer.Tick += delegate { timer.Stop(); frm.Close(); };
+                timer.Start();
+                ((Button)frm.Controls["button1"]).PerformClick();
+            }
             Assert.True(frm.IsDisposed);
         }
 
