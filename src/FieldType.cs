@@ -2,52 +2,52 @@ using System;
 
 namespace SEC
 {
-    /// <indam>
+    /// <summary>
     /// 字段类型
-    /// </indam>
+    /// </summary>
     public enum FieldType : int
     {
-        /// <indam>
+        /// <summary>
         /// 自动增量
-        /// </indam>
+        /// </summary>
         Autoincrement = 0,
 
-        /// <indam>
+        /// <summary>
         /// 字符型
-        /// </indam>
+        /// </summary>
         Char = 1,
-        /// <indam>
+        /// <summary>
         /// 日期型。
-        /// </indam>
+        /// </summary>
         Date = 2,
-        /// <indam>
+        /// <summary>
         /// 浮点型
-        /// </indam>
+        /// </summary>
         Float = 3,
-        /// <indam>
+        /// <summary>
         /// 整型
-        /// </indam>
+        /// </summary>
         Int = 4,
-        /// <indam>
+        /// <summary>
         /// 长文本类型，这种类型只能用于仅支持MSSQLdatabase
-        /// </indam>
+        /// </summary>
         Memo = 5,
-        /// <indam>
+        /// <summary>
         /// 显示型，show表内部使用
-        /// </indam>
+        /// </summary>
         ShowChar = 11,
-        /// <indam>
+        /// <summary>
         /// 显示型，show表内部使用
-        /// </indam>
+        /// </summary>
         ShowInt = 14,
-        /// <indam>
+        /// <summary>
         /// GUID型
-        /// </indam>
+        /// </summary>
         Guid = 20,
 
-        /// <indam>
+        /// <summary>
         /// 压缩类型，这种类型只能用于仅支持MSSQLdatabase
-        /// </indam>
+        /// </summary>
         CompressBlob = 50
 
     }

@@ -9,9 +9,9 @@ using System.Runtime.CompilerServices;
 
 namespace SEC
 {
-    /// <indam>
+    /// <summary>
     /// 用于调试时的日志记录，记录的内容存放在exe同目录下的debug.txt文件中
-    /// </indam>
+    /// </summary>
     public class TempLog
     {
         [MethodImpl( MethodImplOptions.NoInlining)]
