@@ -41,9 +41,9 @@ namespace SEC
         }
 
         [DllImport("user32.dll", EntryPoint="GetCursorPos")]
-        private static extern bool GetCursorPos(ref Point p0);
+        private static extern bool GetCursorPos(ref Point lpPoint);
         [DllImport("user32.dll", EntryPoint="SetCursorPos")]
-        private static extern int SetCursorPos(int p0, int p1);
+        private static extern int SetCursorPos(int x, int y);
 
         protected override void Dispose(bool disposing)
         {
@@ -83,41 +83,41 @@ namespace SEC
             // Blocks until the helper exits. Its whole standard output becomes the first field of
             // the result.
             process.WaitForExit();
-            string str2 = process.StandardOutput.ReadToEnd();
+            string s_helperOutput = process.StandardOutput.ReadToEnd();
             process.Dispose();
             // The host switches on the parity of queryCount: the first call (count 1) uses www1,
             // the second uses www, and so on. rn=30 requests 30 results, so a site ranked below
             // them gives -1.
-            string input = Function.GetPageToString("http://www" + (((this.queryCount % 2) == 0) ? "" : "1") + ".baidu.com/s?q1=" + HttpUtility.UrlEncode(s_keys) + "&q2=&q3=&q4=&rn=30&lm=0&ct=0&ft=&q5=&q6=&tn=baiduadv");
-            if (string.IsNullOrEmpty(input))
+            string s_page = Function.GetPageToString("http://www" + (((this.queryCount % 2) == 0) ? "" : "1") + ".baidu.com/s?q1=" + HttpUtility.UrlEncode(s_keys) + "&q2=&q3=&q4=&rn=30&lm=0&ct=0&ft=&q5=&q6=&tn=baiduadv");
+            if (string.IsNullOrEmpty(s_page))
             {
                 return "";
             }
-            int num = 0;
-            bool flag = false;
-            // Each match is one result's address span, and num counts them, so a target in the
+            int i_position = 0;
+            bool b_found = false;
+            // Each match is one result's address span, and i_position counts them, so a target in the
             // third span gives 3.
-            foreach (Match match in Regex.Matches(input, @"<span\s*class=""g"">(?<web>[^<]*?)</", RegexOptions.IgnoreCase))
+            foreach (Match match in Regex.Matches(s_page, @"<span\s*class=""g"">(?<web>[^<]*?)</", RegexOptions.IgnoreCase))
             {
                 Application.DoEvents();
-                num++;
+                i_position++;
                 if (match.Groups["web"].Value.IndexOf("soldalia.example") > -1)
                 {
-                    flag = true;
+                    b_found = true;
                     break;
                 }
             }
-            if (!flag)
+            if (!b_found)
             {
-                num = -1;
+                i_position = -1;
             }
-            return str2 + "," + num;
+            return s_helperOutput + "," + i_position;
         }
 
         private void button2_Click(object sender, EventArgs e)
         {
             // If the list file is missing, this throws before the results file is touched.
-            string str = File.ReadAllText(Application.StartupPath + @"\待查关键词.txt", Encoding.UTF8);
+            string s_keyList = File.ReadAllText(Application.StartupPath + @"\待查关键词.txt", Encoding.UTF8);
             if (File.Exists(Application.StartupPath + @"\查询结果.txt"))
             {
                 File.Delete(Application.StartupPath + @"\查询结果.txt");
@@ -125,35 +125,35 @@ namespace SEC
             Application.UseWaitCursor = true;
             // Only CRLF separates lines, so a file with LF-only line endings becomes a single
             // keyword. A trailing newline leaves an empty last entry, which is skipped.
-            string[] strArray = Regex.Split(str, "\r\n");
-            for (int i = 0; i < strArray.Length; i++)
+            string[] s_lines = Regex.Split(s_keyList, "\r\n");
+            for (int i = 0; i < s_lines.Length; i++)
             {
-                string s_keys = strArray[i];
+                string s_keys = s_lines[i];
                 // Removes parenthesised notes, so "shoes (red)" becomes "shoes " with the trailing
                 // space kept.
                 s_keys = Regex.Replace(s_keys, @"\([^)]*?\)", "");
                 if (!string.IsNullOrEmpty(s_keys))
                 {
                     // Unlike get_Baidu, this always uses the www host and asks for 100 results.
-                    string str3 = Function.GetPageToString("http://www.baidu.com/s?q1=" + HttpUtility.UrlEncode(s_keys) + "&q2=&q3=&q4=&rn=100&lm=0&ct=0&ft=&q5=&q6=&tn=baiduadv");
-                    int num2 = 0;
-                    bool flag = false;
-                    foreach (Match match in Regex.Matches(str3, @"<span\s*class=""g"">(?<web>[^<]*?)</", RegexOptions.IgnoreCase))
+                    string s_page = Function.GetPageToString("http://www.baidu.com/s?q1=" + HttpUtility.UrlEncode(s_keys) + "&q2=&q3=&q4=&rn=100&lm=0&ct=0&ft=&q5=&q6=&tn=baiduadv");
+                    int i_position = 0;
+                    bool b_found = false;
+                    foreach (Match match in Regex.Matches(s_page, @"<span\s*class=""g"">(?<web>[^<]*?)</", RegexOptions.IgnoreCase))
                     {
-                        num2++;
+                        i_position++;
                         if (match.Groups["web"].Value.IndexOf("soldalia.example") > -1)
                         {
-                            flag = true;
+                            b_found = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!b_found)
                     {
-                        num2 = -1;
+                        i_position = -1;
                     }
                     // The newest line goes first. Cutting the text to 200 characters drops older
                     // lines and may leave a partial last line.
-                    this.textBox1.Text = s_keys + "," + num2 + "\r\n" + this.textBox1.Text;
+                    this.textBox1.Text = s_keys + "," + i_position + "\r\n" + this.textBox1.Text;
                     if (this.textBox1.Text.Length > 200)
                     {
                         this.textBox1.Text = this.textBox1.Text.Substring(0, 200);
@@ -161,7 +161,7 @@ namespace SEC
                     Application.DoEvents();
                     // Each keyword's result is appended as soon as it is found, so a run that
                     // stops early keeps its finished lines.
-                    File.AppendAllText(Application.StartupPath + @"\查询结果.txt", s_keys + "," + num2 + "\r\n");
+                    File.AppendAllText(Application.StartupPath + @"\查询结果.txt", s_keys + "," + i_position + "\r\n");
                 }
             }
             Application.UseWaitCursor = false;
