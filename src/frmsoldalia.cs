@@ -59,7 +59,7 @@ namespace SEC
             while (!this.isClosing)
             {
                 Application.DoEvents();
-                Thread.Sleep(0x3e8);
+                Thread.Sleep(1000);
             }
         }
 
@@ -200,9 +200,9 @@ namespace SEC
             this.button3 = new Button();
             ((ISupportInitialize) this.pb1).BeginInit();
             base.SuspendLayout();
-            this.button1.Location = new Point(12, 0xd0);
+            this.button1.Location = new Point(12, 208);
             this.button1.Name = "button1";
-            this.button1.Size = new Size(0xac, 0x3e);
+            this.button1.Size = new Size(172, 62);
             this.button1.TabIndex = 0;
             this.button1.Text = "button1";
             this.button1.UseVisualStyleBackColor = true;
@@ -211,40 +211,40 @@ namespace SEC
             this.textBox1.Multiline = true;
             this.textBox1.Name = "textBox1";
             this.textBox1.ScrollBars = ScrollBars.Vertical;
-            this.textBox1.Size = new Size(0xdf, 200);
+            this.textBox1.Size = new Size(223, 200);
             this.textBox1.TabIndex = 1;
-            this.wb.Location = new Point(0x110, 12);
+            this.wb.Location = new Point(272, 12);
             this.wb.MinimumSize = new Size(20, 20);
             this.wb.Name = "wb";
-            this.wb.Size = new Size(0x209, 0x1b5);
+            this.wb.Size = new Size(521, 437);
             this.wb.TabIndex = 2;
             this.wb.NewWindow += new CancelEventHandler(this.wb_NewWindow);
-            this.pb1.Location = new Point(11, 0x137);
+            this.pb1.Location = new Point(11, 311);
             this.pb1.Name = "pb1";
-            this.pb1.Size = new Size(0xbb, 0x46);
+            this.pb1.Size = new Size(187, 70);
             this.pb1.TabIndex = 3;
             this.pb1.TabStop = false;
             this.button2.Location = new Point(12, 390);
             this.button2.Name = "button2";
-            this.button2.Size = new Size(0xac, 0x3e);
+            this.button2.Size = new Size(172, 62);
             this.button2.TabIndex = 0;
             this.button2.Text = "查询关键词";
             this.button2.UseVisualStyleBackColor = true;
             this.button2.Click += new EventHandler(this.button2_Click);
             this.timer1.Enabled = true;
-            this.timer1.Interval = 0x2dc6c0;
+            this.timer1.Interval = 3000000;
             this.timer1.Tick += new EventHandler(this.timer1_Tick);
             this.timer2.Enabled = true;
-            this.timer2.Interval = 0x3e8;
+            this.timer2.Interval = 1000;
             this.timer2.Tick += new EventHandler(this.timer2_Tick);
-            this.button3.Location = new Point(0x345, 0xe1);
+            this.button3.Location = new Point(837, 225);
             this.button3.Name = "button3";
-            this.button3.Size = new Size(0x38, 0x2d);
+            this.button3.Size = new Size(56, 45);
             this.button3.TabIndex = 4;
             this.button3.Text = "button3";
             this.button3.UseVisualStyleBackColor = true;
             this.button3.Click += new EventHandler(this.button3_Click);
-            base.ClientSize = new Size(0x3ab, 0x1d0);
+            base.ClientSize = new Size(939, 464);
             base.Controls.Add(this.button3);
             base.Controls.Add(this.pb1);
             base.Controls.Add(this.wb);
