@@ -19,11 +19,11 @@ namespace SEC
         {
             // 如果debug.txt文件的大小超过300KB，则删除它并重新创建
 
-            string e = Function.BaseDirectory();
-            this.slogpath = e + "debug.txt" ;
+            string sLogDir = Function.BaseDirectory();
+            this.slogpath = sLogDir + "debug.txt" ;
 
             // 如果debug.txt所在目录不存在，则创建目录
-            DirectoryInfo dinf = Directory.CreateDirectory(e);
+            DirectoryInfo dinf = Directory.CreateDirectory(sLogDir);
             if ( dinf.Exists == false)
                     dinf.Create();
 
