@@ -191,8 +191,7 @@ namespace SEC
                     s = "'" + Function.GetSafeString(fv_id.Value) + "'";
                     break;
             }
-            string s_ret = fv_id.Name + "=" + s;
-            return s_ret;
+            return fv_id.Name + "=" + s;
         }
         private void Read()
         {
@@ -332,8 +331,7 @@ namespace SEC
                 case FieldType.Char:
                     break;
             }
-            string ret = s;
-            return ret;
+            return s;
         }
         /// <summary>
         /// 增加操作
